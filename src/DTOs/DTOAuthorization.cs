@@ -35,17 +35,16 @@
   	}
 
   	/// <summary>
-  	/// Compares calendar dates against local today while ExpiresAt derives from UTC, so the count
-  	/// can shift by a day near midnight.
+  	/// Compares calendar dates against UTC today, as ExpiresAt derives from UTC.
   	/// </summary>
   	public int DaysToExpire()
   	{
-  		return (ExpiresAt.Date - DateTime.Now.Date).Days;
+  		return (ExpiresAt.Date - DateTime.UtcNow.Date).Days;
   	}
 
   	public static int DaysToExpire(DateTime aExpirationDate)
   	{
-  		return (aExpirationDate.Date - DateTime.Now.Date).Days;
+  		return (aExpirationDate.Date - DateTime.UtcNow.Date).Days;
   	}
 
   	public DateTime? GetCredentialExpiration(Guid aSoftwareId)
