@@ -293,7 +293,7 @@ namespace Galratix.Telvoto.Authenticator
         private static GrpcChannel ConfigureChannel()
         {
             var cHandler = new HttpClientHandler();
-            return GrpcChannel.ForAddress(_GrpcChannelUrl, new GrpcChannelOptions
+            return GrpcChannel.ForAddress(System.Environment.GetEnvironmentVariable("AUTH_GRPC_URL") ?? _GrpcChannelUrl, new GrpcChannelOptions
             {
                 HttpHandler = cHandler
             });

@@ -14,6 +14,12 @@
   		return new AsyncUnaryCall<TResponse>(HandleResponse(call.ResponseAsync), call.ResponseHeadersAsync, call.GetStatus, call.GetTrailers, call.Dispose);
   	}
 
+  	public override TResponse BlockingUnaryCall<TRequest, TResponse>(TRequest request, ClientInterceptorContext<TRequest, TResponse> context, BlockingUnaryCallContinuation<TRequest, TResponse> continuation)
+  	{
+  		// The blocking call runs inside the task, so its failures get the same mapping.
+  		return HandleResponse(Task.Run(() => continuation(request, context))).GetAwaiter().GetResult();
+  	}
+
   	/// <summary>
   	/// Turns any RPC or access failure into AuthException so callers catch one type; other
   	/// exceptions pass through unchanged.
