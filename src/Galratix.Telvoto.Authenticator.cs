@@ -161,6 +161,8 @@ namespace Galratix.Telvoto.Authenticator
 
         public async Task<DTOBoolResponse> ValidateSerialCodeAsync(string aSerialCode)
         {
+            InstanceConnection();
+
             GrpcValidateSerialCodeResponse cGrpcDtoBoolResponse =
                 await this._GrpcAuthCredentialClient.ValidateSerialCodeAsync(
                     new GrpcValidateSerialCodeRequest
@@ -245,7 +247,23 @@ namespace Galratix.Telvoto.Authenticator
 
         public async Task<bool> LogInAsync(string aUsername, string aPasswordHash)
         {
-            return false;
+            // The password request carries no assembly payload, so none is built here.
+            InstanceConnection();
+
+            GrpcPasswordAuthenticationResponse cGrpcDtoAuthenticationResponse =
+                await _GrpcAuthCredentialClient.PasswordAuthenticationAsync(
+                    new GrpcPasswordAuthenticationRequest
+                    {
+                        Username = aUsername,
+                        Password = aPasswordHash
+                    },
+                    GetMetadata());
+
+            DTOAuthenticationResponse cDtoAuthenticationResponse = _Mapper.Map<DTOAuthenticationResponse>(cGrpcDtoAuthenticationResponse);
+            _LastAuthorization = _Mapper.Map<DTOAuthorization>(cDtoAuthenticationResponse);
+            _Authorized = true;
+
+            return true;
         }
 
         public bool IsAuthorized()

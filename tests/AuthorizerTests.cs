@@ -49,4 +49,21 @@ public class AuthorizerTests
 
 		Assert.Equal("PermissionDenied", cException.Error);
 	}
+
+	[Fact]
+	public async Task LogInAsync_IsRefused()
+	{
+		var cAuthorizer = new Authorizer("tests");
+
+		var cException = await Assert.ThrowsAsync<AuthException>(() => cAuthorizer.LogInAsync("alice", "hash"));
+
+		Assert.Equal("PermissionDenied", cException.Error);
+		Assert.False(cAuthorizer.IsAuthorized());
+	}
+
+	[Fact]
+	public async Task ValidateSerialCodeAsync_OnNewAuthorizer_IsFalse()
+	{
+		Assert.False((await new Authorizer("tests").ValidateSerialCodeAsync("ABCD-1234")).Value);
+	}
 }
