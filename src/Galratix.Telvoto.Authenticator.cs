@@ -38,6 +38,7 @@ namespace Galratix.Telvoto.Authenticator
         private bool _Authorized;
 
         private AuthCredential.AuthCredentialClient _GrpcAuthCredentialClient;
+        private GrpcChannel _GrpcChannel;
 
         public bool AuthenticateByPassword(string aUsername, string aPassword)
         {
@@ -47,7 +48,7 @@ namespace Galratix.Telvoto.Authenticator
             // request does not send it.
             _EncryptedAssembly = Cryptography.StrToCrypt(cDTOAssembly.ToJson(), _IntegrationSecret);
 
-            // Each authentication builds a new channel and client, replacing the previous client.
+            // Each authentication builds a new channel and client, disposing the previous channel.
             InstanceConnection();
 
             DTOAuthenticationResponse cDtoAuthenticationResponse = PasswordAuthentication(aUsername, aPassword);
@@ -302,7 +303,9 @@ namespace Galratix.Telvoto.Authenticator
         private void InstanceConnection()
         {
             // Every call made through this client passes through ErrorHandlerInterceptor.
-            var cCallInvoker = ConfigureChannel()
+            _GrpcChannel?.Dispose();
+            _GrpcChannel = ConfigureChannel();
+            var cCallInvoker = _GrpcChannel
                 .Intercept(new ErrorHandlerInterceptor());
 
             _GrpcAuthCredentialClient = new AuthCredential.AuthCredentialClient(cCallInvoker);
@@ -360,8 +363,11 @@ namespace Galratix.Telvoto.Authenticator
         private void KillInstances()
         {
             ClearAuthorization();
-            // The client is dropped here; the Authenticate and Authorize methods build a new one.
+            // The client is dropped and its channel disposed here; the Authenticate and Authorize
+            // methods build new ones.
             _GrpcAuthCredentialClient = null;
+            _GrpcChannel?.Dispose();
+            _GrpcChannel = null;
         }
 
         public void Dispose()
