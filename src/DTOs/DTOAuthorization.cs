@@ -50,16 +50,16 @@
   	public DateTime? GetCredentialExpiration(Guid aSoftwareId)
   	{
   		// Reverse makes the last matching entry win when a software id appears more than once.
-  		var aCredential = DtoSoftwareCredentials.Reverse().FirstOrDefault(c => c.SoftwareId.Equals(aSoftwareId));
+  		var cCredential = DtoSoftwareCredentials.Reverse().FirstOrDefault(c => c.SoftwareId.Equals(aSoftwareId));
 
-  		return aCredential.IsNull() ? null : aCredential.ExpiresAt;
+  		return cCredential.IsNull() ? null : cCredential.ExpiresAt;
   	}
 
   	public bool HasCredentialExpired(Guid aSoftwareId)
   	{
-  		var aCredentialExpirationDate = GetCredentialExpiration(aSoftwareId);
+  		var cCredentialExpirationDate = GetCredentialExpiration(aSoftwareId);
 
   		// A product with no credential in the list counts as not expired.
-  		return aCredentialExpirationDate.IsNotNull() && DateTime.UtcNow > aCredentialExpirationDate.Value;
+  		return cCredentialExpirationDate.IsNotNull() && DateTime.UtcNow > cCredentialExpirationDate.Value;
   	}
   }
