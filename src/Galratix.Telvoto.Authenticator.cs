@@ -313,10 +313,9 @@ namespace Galratix.Telvoto.Authenticator
 
         private static GrpcChannel ConfigureChannel()
         {
-            var cHandler = new HttpClientHandler();
             return GrpcChannel.ForAddress(System.Environment.GetEnvironmentVariable("AUTH_GRPC_URL") ?? _GrpcChannelUrl, new GrpcChannelOptions
             {
-                HttpHandler = cHandler
+                HttpHandler = new HttpClientHandler()
             });
         }
 
@@ -324,14 +323,12 @@ namespace Galratix.Telvoto.Authenticator
         {
             // The same three headers go with every call; CallerId is the value given to the
             // constructor.
-            var cMetadata = new Metadata
+            return new Metadata
             {
                 new Metadata.Entry("EMB-314", _AccessKey),
                 new Metadata.Entry("Pilot", _CallingAssembly.ManifestModule.ModuleVersionId.GetString()),
                 new Metadata.Entry("CallerId", _CallerId)
             };
-
-            return cMetadata;
         }
 
         public Authorization GetAuthorization()
